@@ -332,3 +332,23 @@ namespace QualeLix.Pages
         }
     }
 }
+
+namespace __Blazor.QualeLix.Pages.SbcMappingPage
+{
+    #line hidden
+    internal static class TypeInference
+    {
+        public static void CreateBlazoredTypeahead_0<TItem, TValue>(global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder, int seq, int __seq0, global::System.Func<global::System.String, global::System.Threading.Tasks.Task<global::System.Collections.Generic.IEnumerable<TItem>>> __arg0, int __seq1, global::System.Int32 __arg1, int __seq2, TValue __arg2, int __seq3, global::Microsoft.AspNetCore.Components.EventCallback<TValue> __arg3, int __seq4, global::System.Linq.Expressions.Expression<global::System.Func<TValue>> __arg4, int __seq5, global::Microsoft.AspNetCore.Components.RenderFragment<TItem> __arg5, int __seq6, global::Microsoft.AspNetCore.Components.RenderFragment<TValue> __arg6)
+        {
+        __builder.OpenComponent<global::Blazored.Typeahead.BlazoredTypeahead<TItem, TValue>>(seq);
+        __builder.AddAttribute(__seq0, "SearchMethod", __arg0);
+        __builder.AddAttribute(__seq1, "MaximumSuggestions", __arg1);
+        __builder.AddAttribute(__seq2, "Value", __arg2);
+        __builder.AddAttribute(__seq3, "ValueChanged", __arg3);
+        __builder.AddAttribute(__seq4, "ValueExpression", __arg4);
+        __builder.AddAttribute(__seq5, "ResultTemplate", __arg5);
+        __builder.AddAttribute(__seq6, "SelectedTemplate", __arg6);
+        __builder.CloseComponent();
+        }
+    }
+}

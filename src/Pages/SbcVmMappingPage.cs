@@ -114,13 +114,13 @@ namespace QualeLix.Pages
                     // is open.
                     if (vendingMachine.IsMappingView)
                     {
-                        __Blazor.QualeLix.Pages.SbcVmMappingPage.TypeInference.CreateBlazoredTypeahead_0<QualeLix.Pages.SbcVm, QualeLix.Pages.SbcVm>(__builder, 36, 37, (searchText) => (Task<System.Collections.Generic.IEnumerable<QualeLix.Pages.SbcVm>>)(
+                        __Blazor.QualeLix.Pages.SbcVmMappingPage.TypeInference.CreateBlazoredTypeahead_0<SbcVm, SbcVm>(__builder, 36, 37, (searchText) => (Task<System.Collections.Generic.IEnumerable<SbcVm>>)(
                             this.SearchSbcVms(searchText)
-                            ), 38, 100, 39, sbcVmSelected, 40, Microsoft.AspNetCore.Components.EventCallback.Factory.Create<QualeLix.Pages.SbcVm>((object)this, Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback<QualeLix.Pages.SbcVm>((object)this, __value => (this.sbcVmSelected = (QualeLix.Pages.SbcVm)__value
-                            ), (QualeLix.Pages.SbcVm)sbcVmSelected)), 41, (System.Linq.Expressions.Expression<System.Func<QualeLix.Pages.SbcVm>>)(() => (QualeLix.Pages.SbcVm)sbcVmSelected), 42, (Microsoft.AspNetCore.Components.RenderFragment<QualeLix.Pages.SbcVm>)((context) => (__builder2) => {
+                            ), 38, 100, 39, sbcVmSelected, 40, Microsoft.AspNetCore.Components.EventCallback.Factory.Create<SbcVm>((object)this, Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback<SbcVm>((object)this, __value => this.sbcVmSelected = (SbcVm)__value
+                            , (SbcVm)sbcVmSelected)), 41, (System.Linq.Expressions.Expression<System.Func<SbcVm>>)(() => (SbcVm)sbcVmSelected), 42, (Microsoft.AspNetCore.Components.RenderFragment<SbcVm>)((context) => (__builder2) => {
                                 __builder2.AddContent(43, context.DeviceId);
                             }
-                            ), 44, (Microsoft.AspNetCore.Components.RenderFragment<QualeLix.Pages.SbcVm>)((context) => (__builder2) => {
+                            ), 44, (Microsoft.AspNetCore.Components.RenderFragment<SbcVm>)((context) => (__builder2) => {
                                 __builder2.AddContent(45, context.DeviceId);
                             }
                             ));
@@ -329,5 +329,25 @@ namespace QualeLix.Pages
         private IJSRuntime JS { get; set; }
 
         #endregion
+    }
+}
+
+namespace __Blazor.QualeLix.Pages.SbcVmMappingPage
+{
+    #line hidden
+    internal static class TypeInference
+    {
+        public static void CreateBlazoredTypeahead_0<TItem, TValue>(global::Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder, int seq, int __seq0, global::System.Func<global::System.String, global::System.Threading.Tasks.Task<global::System.Collections.Generic.IEnumerable<TItem>>> __arg0, int __seq1, global::System.Int32 __arg1, int __seq2, TValue __arg2, int __seq3, global::Microsoft.AspNetCore.Components.EventCallback<TValue> __arg3, int __seq4, global::System.Linq.Expressions.Expression<global::System.Func<TValue>> __arg4, int __seq5, global::Microsoft.AspNetCore.Components.RenderFragment<TItem> __arg5, int __seq6, global::Microsoft.AspNetCore.Components.RenderFragment<TValue> __arg6)
+        {
+        __builder.OpenComponent<global::Blazored.Typeahead.BlazoredTypeahead<TItem, TValue>>(seq);
+        __builder.AddAttribute(__seq0, "SearchMethod", __arg0);
+        __builder.AddAttribute(__seq1, "MaximumSuggestions", __arg1);
+        __builder.AddAttribute(__seq2, "Value", __arg2);
+        __builder.AddAttribute(__seq3, "ValueChanged", __arg3);
+        __builder.AddAttribute(__seq4, "ValueExpression", __arg4);
+        __builder.AddAttribute(__seq5, "ResultTemplate", __arg5);
+        __builder.AddAttribute(__seq6, "SelectedTemplate", __arg6);
+        __builder.CloseComponent();
+        }
     }
 }
