@@ -1,6 +1,7 @@
 using System.Collections.Generic;
-using System.Text.Json;
 using System.Threading.Tasks;
+
+using QualeLix.Utilities;
 
 namespace QualeLix
 {
@@ -13,17 +14,9 @@ namespace QualeLix
             this.httpService = httpService;
         }
 
-        public async Task<List<SbcFirmware>> GetAll()
+        public Task<List<SbcFirmware>> GetAll()
         {
-            CgpResponse response = await httpService.Get<CgpResponse>("/admin/sbcfirmwares");
-            if (response != null)
-            {
-                if (response.Code == "FWR000")
-                {
-                    return JsonSerializer.Deserialize<List<SbcFirmware>>(response.Record);
-                }
-            }
-            return null;
+            return httpService.GetRecord<List<SbcFirmware>>("/admin/sbcfirmwares", "FWR000");
         }
 
         public async Task Update(SbcFirmware sbcFirmware)

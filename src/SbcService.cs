@@ -1,6 +1,7 @@
 using System.Collections.Generic;
-using System.Text.Json;
 using System.Threading.Tasks;
+
+using QualeLix.Utilities;
 
 namespace QualeLix
 {
@@ -15,12 +16,12 @@ namespace QualeLix
 
         public Task<List<Sbc>> GetAllNotConnected()
         {
-            return GetRecord<List<Sbc>>("/admin/sbcs/notconnected");
+            return httpService.GetRecord<List<Sbc>>("/admin/sbcs/notconnected", "SBCR000");
         }
 
         public Task<List<Sbc>> GetById(int sunCenterId)
         {
-            return GetRecord<List<Sbc>>($"/admin/sbcs/suncenter/{sunCenterId}");
+            return httpService.GetRecord<List<Sbc>>($"/admin/sbcs/suncenter/{sunCenterId}", "SBCR000");
         }
 
         public async Task Reboot(string deviceId)
@@ -43,20 +44,7 @@ namespace QualeLix
         /// </summary>
         public Task<Sunbed> GetSunbedBySbcDeviceId(string sbcDeviceId)
         {
-            return GetRecord<Sunbed>($"/admin/sbcs/{sbcDeviceId}/sunbed");
-        }
-
-        private async Task<T> GetRecord<T>(string uri)
-        {
-            CgpResponse response = await httpService.Get<CgpResponse>(uri);
-            if (response != null)
-            {
-                if (response.Code == "SBCR000")
-                {
-                    return JsonSerializer.Deserialize<T>(response.Record);
-                }
-            }
-            return default;
+            return httpService.GetRecord<Sunbed>($"/admin/sbcs/{sbcDeviceId}/sunbed", "SBCR000");
         }
     }
 }

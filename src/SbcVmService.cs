@@ -1,6 +1,7 @@
 using System.Collections.Generic;
-using System.Text.Json;
 using System.Threading.Tasks;
+
+using QualeLix.Utilities;
 
 namespace QualeLix
 {
@@ -15,12 +16,12 @@ namespace QualeLix
 
         public Task<List<SbcVm>> GetAllNotConnected()
         {
-            return GetRecord<List<SbcVm>>("/admin/sbcvms/notconnected");
+            return httpService.GetRecord<List<SbcVm>>("/admin/sbcvms/notconnected", "SVR000");
         }
 
         public Task<List<VendingMachine>> GetVendingMachines(int suncenterId)
         {
-            return GetRecord<List<VendingMachine>>($"/admin/vendingmachines/{suncenterId}");
+            return httpService.GetRecord<List<VendingMachine>>($"/admin/vendingmachines/{suncenterId}", "SVR000");
         }
 
         public async Task AddVendingMachine(int sunCenterId)
@@ -34,19 +35,6 @@ namespace QualeLix
         public async Task UpdateSbcVmConnection(int vendingMachineId, string deviceId)
         {
             await httpService.Put<CgpResponse>("/admin/sbcvms", new { vendingMachineId = vendingMachineId, deviceId = deviceId });
-        }
-
-        private async Task<T> GetRecord<T>(string uri)
-        {
-            CgpResponse response = await httpService.Get<CgpResponse>(uri);
-            if (response != null)
-            {
-                if (response.Code == "SVR000")
-                {
-                    return JsonSerializer.Deserialize<T>(response.Record);
-                }
-            }
-            return default;
         }
     }
 }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
-using System.Text.Json;
 using System.Threading.Tasks;
+
+using QualeLix.Utilities;
 
 namespace QualeLix
 {
@@ -13,17 +14,9 @@ namespace QualeLix
             this.httpService = httpService;
         }
 
-        public async Task<List<Sunbed>> GetById(int sunCenterId, bool includeNotMapped)
+        public Task<List<Sunbed>> GetById(int sunCenterId, bool includeNotMapped)
         {
-            CgpResponse response = await httpService.Get<CgpResponse>($"/admin/sunbeds/{sunCenterId}?includeNotMapped={includeNotMapped}");
-            if (response != null)
-            {
-                if (response.Code == "SBR000")
-                {
-                    return JsonSerializer.Deserialize<List<Sunbed>>(response.Record);
-                }
-            }
-            return null;
+            return httpService.GetRecord<List<Sunbed>>($"/admin/sunbeds/{sunCenterId}?includeNotMapped={includeNotMapped}", "SBR000");
         }
     }
 }
