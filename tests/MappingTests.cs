@@ -34,11 +34,7 @@ namespace QualeLix.Tests
         [Fact]
         public void SbcMappingListsAStudiosSunbedsAndFindsOneByDeviceId()
         {
-            var page = Render<SbcMappingPage>();
-            page.WaitForElement("option[value='1']");
-            page.Find("select").Change("1");
-            Click(page, "Get");
-            page.WaitForAssertion(() => Assert.Equal(2, page.FindAll("tbody tr").Count));
+            var page = OpenStudio<SbcMappingPage>("Get");
             Assert.Contains("SBC-1", page.Find("tbody tr").TextContent);
 
             page.Find("input.ml-5").Change("SBC-1");
@@ -54,11 +50,7 @@ namespace QualeLix.Tests
         [Fact]
         public void SbcMappingAddsAMappingThroughTheTypeaheadAndRemovesOne()
         {
-            var page = Render<SbcMappingPage>();
-            page.WaitForElement("option[value='1']");
-            page.Find("select").Change("1");
-            Click(page, "Get");
-            page.WaitForAssertion(() => Assert.Equal(2, page.FindAll("tbody tr").Count));
+            var page = OpenStudio<SbcMappingPage>("Get");
 
             Click(page, "Add mapping");
             page.Find(".typeahead input").Input("sbc");
@@ -75,10 +67,7 @@ namespace QualeLix.Tests
         [Fact]
         public void SbcVmMappingListsAStudiosMachinesAndAddsOne()
         {
-            var page = Render<SbcVmMappingPage>();
-            page.WaitForElement("option[value='1']");
-            page.Find("select").Change("1");
-            page.WaitForAssertion(() => Assert.Equal(2, page.FindAll("tbody tr").Count));
+            var page = OpenStudio<SbcVmMappingPage>(null);
             Assert.Contains("VM-1", page.Find("tbody tr").TextContent);
 
             Click(page, "Add vending machine");
@@ -89,10 +78,7 @@ namespace QualeLix.Tests
         [Fact]
         public void SbcVmMappingMapsABoardThroughTheTypeaheadAndUnmapsOne()
         {
-            var page = Render<SbcVmMappingPage>();
-            page.WaitForElement("option[value='1']");
-            page.Find("select").Change("1");
-            page.WaitForAssertion(() => Assert.Equal(2, page.FindAll("tbody tr").Count));
+            var page = OpenStudio<SbcVmMappingPage>(null);
 
             Click(page, "Add mapping");
             page.Find(".typeahead input").Input("vm");
@@ -102,6 +88,23 @@ namespace QualeLix.Tests
 
             Click(page, "Remove mapping");
             page.WaitForAssertion(() => Assert.Contains("PUT /admin/sbcvms {\"vendingMachineId\":-1,\"deviceId\":\"VM-1\"}", Api.Requests));
+        }
+
+        /// <summary>
+        /// Renders the page, picks studio 1 (and presses getButton, where the page has one) and
+        /// waits for the studio's two rows.
+        /// </summary>
+        private IRenderedComponent<TPage> OpenStudio<TPage>(string getButton) where TPage : class, Microsoft.AspNetCore.Components.IComponent
+        {
+            var page = Render<TPage>();
+            page.WaitForElement("option[value='1']");
+            page.Find("select").Change("1");
+            if (getButton != null)
+            {
+                Click(page, getButton);
+            }
+            page.WaitForAssertion(() => Assert.Equal(2, page.FindAll("tbody tr").Count));
+            return page;
         }
 
         private static void Click(IRenderedComponent<Microsoft.AspNetCore.Components.IComponent> page, string text)
