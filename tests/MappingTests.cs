@@ -57,11 +57,16 @@ namespace QualeLix.Tests
             page.WaitForAssertion(() => Assert.Equal("SBC-2", page.Find("li").TextContent));
             Assert.Single(page.FindAll("li"));
             page.Find("li").Click();
+            // The dropdown back on its placeholder must not keep the changed row from reloading.
+            page.Find("select").Change("0");
             Click(page, "Save");
             page.WaitForAssertion(() => Assert.Contains("POST /admin/sbcs/mapping {\"deviceId\":\"SBC-2\",\"sunBedId\":2}", Api.Requests));
+            page.WaitForAssertion(() => Assert.Empty(page.FindAll(".typeahead")));
 
+            page.Find("select").Change("0");
             Click(page, "Remove mapping");
             page.WaitForAssertion(() => Assert.Contains("POST /admin/sbcs/mappingremove {\"deviceId\":\"SBC-1\"}", Api.Requests));
+            page.WaitForAssertion(() => Assert.Empty(page.FindAll(".spinner-grow")));
         }
 
         [Fact]

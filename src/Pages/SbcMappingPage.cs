@@ -294,7 +294,8 @@ namespace QualeLix.Pages
             {
                 await sbcService.AddMapping(selectedSbc.DeviceId, sunbedId);
                 // Reloading makes the row show its new device ID and drops the linked board from
-                // the unlinked list.
+                // the unlinked list. The row's salon is reloaded, whatever the dropdown shows now.
+                selectedSuncenterId = sunbeds.First(s => s.Id == sunbedId).SunCenterId;
                 await GetSunbeds();
             }
             isMapping = false;
@@ -314,6 +315,9 @@ namespace QualeLix.Pages
             if (confirmed)
             {
                 await sbcService.RemoveMapping(deviceId);
+                // The row's salon is reloaded even when the dropdown has been put back on its
+                // placeholder, which GetSunbeds alone would skip.
+                selectedSuncenterId = sunbed.SunCenterId;
                 await GetSunbeds();
             }
             else
