@@ -42,7 +42,7 @@ namespace QualeLix.Pages
 
             __builder.OpenElement(2, "select");
             __builder.AddAttribute(3, "class", "form-control mb-4");
-            __builder.AddAttribute<Microsoft.AspNetCore.Components.ChangeEventArgs>(4, "onchange", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.ChangeEventArgs>((object)this, new Func<ChangeEventArgs, Task>(SelectSuncenter)));
+            __builder.AddAttribute<Microsoft.AspNetCore.Components.ChangeEventArgs>(4, "onchange", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.ChangeEventArgs>(this, SelectSuncenter));
             __builder.OpenElement(5, "option");
             __builder.AddAttribute(6, "value", "0");
             __builder.AddContent(7, "- Select suncenter -");
@@ -51,7 +51,7 @@ namespace QualeLix.Pages
             foreach (Suncenter suncenter in suncenters)
             {
                 __builder.OpenElement(8, "option");
-                __builder.AddAttribute(9, "value", (object)suncenter.Id);
+                __builder.AddAttribute(9, "value", suncenter.Id);
                 __builder.AddContent(10, suncenter.Name);
                 __builder.CloseElement();
             }
@@ -83,7 +83,7 @@ namespace QualeLix.Pages
 
                 __builder.OpenElement(22, "button");
                 __builder.AddAttribute(23, "class", "btn btn-secondary btn-block");
-                __builder.AddAttribute<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(24, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>((object)this, new Func<Task>(AddVendingMachine)));
+                __builder.AddAttribute<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(24, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, AddVendingMachine));
                 __builder.AddContent(25, "Add vending machine");
                 __builder.CloseElement();
 
@@ -97,7 +97,7 @@ namespace QualeLix.Pages
                 {
                     __builder.OpenElement(28, "tr");
                     __builder.OpenElement(29, "td");
-                    __builder.AddContent(30, (object)vendingMachine.Id);
+                    __builder.AddContent(30, vendingMachine.Id);
                     __builder.CloseElement();
 
                     __builder.AddMarkupContent(31, "\r\n                        ");
@@ -114,10 +114,8 @@ namespace QualeLix.Pages
                     // is open.
                     if (vendingMachine.IsMappingView)
                     {
-                        __Blazor.QualeLix.Pages.SbcVmMappingPage.TypeInference.CreateBlazoredTypeahead_0<SbcVm, SbcVm>(__builder, 36, 37, (searchText) => (Task<System.Collections.Generic.IEnumerable<SbcVm>>)(
-                            this.SearchSbcVms(searchText)
-                            ), 38, 100, 39, sbcVmSelected, 40, Microsoft.AspNetCore.Components.EventCallback.Factory.Create<SbcVm>((object)this, Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback<SbcVm>((object)this, __value => this.sbcVmSelected = (SbcVm)__value
-                            , (SbcVm)sbcVmSelected)), 41, (System.Linq.Expressions.Expression<System.Func<SbcVm>>)(() => (SbcVm)sbcVmSelected), 42, (Microsoft.AspNetCore.Components.RenderFragment<SbcVm>)((context) => (__builder2) => {
+                        __Blazor.QualeLix.Pages.SbcVmMappingPage.TypeInference.CreateBlazoredTypeahead_0<SbcVm, SbcVm>(__builder, 36, 37, SearchSbcVms, 38, 100, 39, sbcVmSelected, 40, Microsoft.AspNetCore.Components.EventCallback.Factory.Create<SbcVm>(this, Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback<SbcVm>(this, __value => this.sbcVmSelected = __value
+                            , sbcVmSelected)), 41, (System.Linq.Expressions.Expression<System.Func<SbcVm>>)(() => sbcVmSelected), 42, (Microsoft.AspNetCore.Components.RenderFragment<SbcVm>)((context) => (__builder2) => {
                                 __builder2.AddContent(43, context.DeviceId);
                             }
                             ), 44, (Microsoft.AspNetCore.Components.RenderFragment<SbcVm>)((context) => (__builder2) => {
@@ -151,7 +149,7 @@ namespace QualeLix.Pages
                             __builder.AddAttribute(52, "class", "btn btn-danger btn-block");
                             // foreach gives each iteration its own vendingMachine variable, so
                             // each button's lambda removes the mapping of its own row.
-                            __builder.AddAttribute<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(53, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>((object)this, (Func<Task>)(() => this.RemoveMapping(vendingMachine.Sbcvmdeviceid, vendingMachine.Id))));
+                            __builder.AddAttribute<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(53, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => this.RemoveMapping(vendingMachine.Sbcvmdeviceid, vendingMachine.Id)));
                             __builder.AddContent(54, "Remove mapping");
                             __builder.CloseElement();
                             __builder.CloseElement();
@@ -166,7 +164,7 @@ namespace QualeLix.Pages
                         __builder.OpenElement(56, "td");
                         __builder.OpenElement(57, "button");
                         __builder.AddAttribute(58, "class", "btn btn-primary btn-block");
-                        __builder.AddAttribute<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(59, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>((object)this, (Action)(() => vendingMachine.IsMappingView = true)));
+                        __builder.AddAttribute<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(59, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => vendingMachine.IsMappingView = true));
 
                         // This disables Add mapping on every row while any row is in mapping view,
                         // so a second typeahead can never open and share sbcVmSelected.
@@ -190,7 +188,7 @@ namespace QualeLix.Pages
                         __builder.AddAttribute(68, "class", "btn btn-primary btn-block my-1");
                         // Cancel only closes the mapping view. sbcVmSelected keeps any device
                         // already picked, so it appears again when a row next opens the typeahead.
-                        __builder.AddAttribute<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(69, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>((object)this, (Action)(() => vendingMachine.IsMappingView = false)));
+                        __builder.AddAttribute<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(69, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => vendingMachine.IsMappingView = false));
                         __builder.AddContent(70, "Cancel");
                         __builder.CloseElement();
                         __builder.CloseElement();
@@ -201,7 +199,7 @@ namespace QualeLix.Pages
 
                         __builder.OpenElement(74, "button");
                         __builder.AddAttribute(75, "class", "btn btn-warning btn-block my-1");
-                        __builder.AddAttribute<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(76, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>((object)this, (Func<Task>)(() => this.AddMapping(vendingMachine.Id))));
+                        __builder.AddAttribute<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(76, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => this.AddMapping(vendingMachine.Id)));
                         __builder.AddContent(77, "Update");
                         __builder.CloseElement();
                         __builder.CloseElement();
