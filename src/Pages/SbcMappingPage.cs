@@ -68,11 +68,11 @@ namespace QualeLix.Pages
             __builder.AddAttribute(9, "value", "0");
             __builder.AddContent(10, "- Select suncenter -");
             __builder.CloseElement();
-            foreach (var g in suncenters)
+            foreach (var suncenter in suncenters)
             {
                 __builder.OpenElement(11, "option");
-                __builder.AddAttribute(12, "value", g.Id);
-                __builder.AddContent(13, g.Name);
+                __builder.AddAttribute(12, "value", suncenter.Id);
+                __builder.AddContent(13, suncenter.Name);
                 __builder.CloseElement();
             }
             __builder.CloseElement();
@@ -120,116 +120,114 @@ namespace QualeLix.Pages
             __builder.AddAttribute(38, "class", "table table-striped");
             __builder.AddMarkupContent(39, "<thead><tr><th>Suncenter</th>\r\n                <th>Rom</th>\r\n                <th>Soltype</th>\r\n                <th style=\"width:240px;\">SbcDeviceId</th>\r\n                <th style=\"width:200px;\"></th></tr></thead>\r\n        ");
             __builder.OpenElement(40, "tbody");
-            using (var v = sunbeds.GetEnumerator())
-                while (v.MoveNext())
+            foreach (var sunbed in sunbeds)
+            {
+                __builder.OpenElement(41, "tr");
+                __builder.OpenElement(42, "td");
+                __builder.AddContent(43, sunbed.Name);
+                __builder.CloseElement();
+                __builder.AddMarkupContent(44, "\r\n                    ");
+                __builder.OpenElement(45, "td");
+                __builder.AddContent(46, sunbed.RoomNumber);
+                __builder.CloseElement();
+                __builder.AddMarkupContent(47, "\r\n                    ");
+                __builder.OpenElement(48, "td");
+                __builder.AddContent(49, sunbed.SunBedTypeName);
+                __builder.CloseElement();
+                __builder.AddMarkupContent(50, "\r\n                    ");
+                __builder.OpenElement(51, "td");
+                if (sunbed.IsAddingMapping)
                 {
-                    var sunbed = v.Current;
-                    __builder.OpenElement(41, "tr");
-                    __builder.OpenElement(42, "td");
-                    __builder.AddContent(43, sunbed.Name);
-                    __builder.CloseElement();
-                    __builder.AddMarkupContent(44, "\r\n                    ");
-                    __builder.OpenElement(45, "td");
-                    __builder.AddContent(46, sunbed.RoomNumber);
-                    __builder.CloseElement();
-                    __builder.AddMarkupContent(47, "\r\n                    ");
-                    __builder.OpenElement(48, "td");
-                    __builder.AddContent(49, sunbed.SunBedTypeName);
-                    __builder.CloseElement();
-                    __builder.AddMarkupContent(50, "\r\n                    ");
-                    __builder.OpenElement(51, "td");
+                    // The typeahead is shown only for the row in adding mode. Both the
+                    // suggestion list and the chosen item display the board's DeviceId.
+                    global::__Blazor.QualeLix.Pages.SbcMappingPage.TypeInference.CreateBlazoredTypeahead_0<Sbc, Sbc>(__builder, 52, 53, SearchSbcs, 54, 100, 55, selectedSbc, 56, EventCallback.Factory.Create<Sbc>(this, EventCallback.Factory.CreateInferred<Sbc>(this, __value => selectedSbc = __value, selectedSbc)), 57, (System.Linq.Expressions.Expression<Func<Sbc>>)(() => selectedSbc), 58, (Microsoft.AspNetCore.Components.RenderFragment<Sbc>)((Sbc context) => (__builder2) =>
+                    {
+                        __builder2.AddContent(59, context.DeviceId);
+                    }), 60, (Microsoft.AspNetCore.Components.RenderFragment<Sbc>)((Sbc context) => (__builder2) =>
+                    {
+                        __builder2.AddContent(61, context.DeviceId);
+                    }));
+                }
+                else
+                {
+                    __builder.AddContent(62, sunbed.SbcDeviceId);
+                }
+                __builder.CloseElement();
+                __builder.AddMarkupContent(63, "\r\n                    ");
+                __builder.OpenElement(64, "td");
+                // A null SbcDeviceId marks a sunbed with no board linked. Only such rows offer
+                // Add mapping, and all others offer Remove.
+                if (sunbed.SbcDeviceId == null)
+                {
                     if (sunbed.IsAddingMapping)
                     {
-                        // The typeahead is shown only for the row in adding mode. Both the
-                        // suggestion list and the chosen item display the board's DeviceId.
-                        global::__Blazor.QualeLix.Pages.SbcMappingPage.TypeInference.CreateBlazoredTypeahead_0<Sbc, Sbc>(__builder, 52, 53, SearchSbcs, 54, 100, 55, selectedSbc, 56, EventCallback.Factory.Create<Sbc>(this, EventCallback.Factory.CreateInferred<Sbc>(this, __value => selectedSbc = __value, selectedSbc)), 57, (System.Linq.Expressions.Expression<Func<Sbc>>)(() => selectedSbc), 58, (Microsoft.AspNetCore.Components.RenderFragment<Sbc>)((Sbc context) => (__builder2) =>
+                        // The flag is page-wide, but only the row in adding mode reaches this
+                        // branch.
+                        if (isMapping)
                         {
-                            __builder2.AddContent(59, context.DeviceId);
-                        }), 60, (Microsoft.AspNetCore.Components.RenderFragment<Sbc>)((Sbc context) => (__builder2) =>
-                        {
-                            __builder2.AddContent(61, context.DeviceId);
-                        }));
-                    }
-                    else
-                    {
-                        __builder.AddContent(62, sunbed.SbcDeviceId);
-                    }
-                    __builder.CloseElement();
-                    __builder.AddMarkupContent(63, "\r\n                    ");
-                    __builder.OpenElement(64, "td");
-                    // A null SbcDeviceId marks a sunbed with no board linked. Only such rows offer
-                    // Add mapping, and all others offer Remove.
-                    if (sunbed.SbcDeviceId == null)
-                    {
-                        if (sunbed.IsAddingMapping)
-                        {
-                            // The flag is page-wide, but only the row in adding mode reaches this
-                            // branch.
-                            if (isMapping)
-                            {
-                                __builder.AddMarkupContent(65, "<div class=\"spinner-grow\" role=\"status\"><span class=\"sr-only\">mapping...</span></div>");
-                            }
-                            else
-                            {
-                                __builder.OpenElement(66, "div");
-                                __builder.AddAttribute(67, "class", "row");
-                                __builder.OpenElement(68, "div");
-                                __builder.AddAttribute(69, "class", "col");
-                                __builder.OpenElement(70, "button");
-                                __builder.AddAttribute(71, "class", "btn btn-primary btn-block my-1");
-                                // Cancel only leaves adding mode. Any board picked in the
-                                // typeahead remains in selectedSbc until the next Add clears it.
-                                __builder.AddAttribute<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(72, "onclick", EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => sunbed.IsAddingMapping = false));
-                                __builder.AddContent(73, "Cancel");
-                                __builder.CloseElement();
-                                __builder.CloseElement();
-                                __builder.AddMarkupContent(74, "\r\n                                        ");
-                                __builder.OpenElement(75, "div");
-                                __builder.AddAttribute(76, "class", "col");
-                                __builder.OpenElement(77, "button");
-                                __builder.AddAttribute(78, "class", "btn btn-warning btn-block my-1");
-                                __builder.AddAttribute<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(79, "onclick", EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => AddMapping(sunbed.Id)));
-                                __builder.AddContent(80, "Save");
-                                __builder.CloseElement();
-                                __builder.CloseElement();
-                                __builder.CloseElement();
-                            }
+                            __builder.AddMarkupContent(65, "<div class=\"spinner-grow\" role=\"status\"><span class=\"sr-only\">mapping...</span></div>");
                         }
                         else
                         {
-                            __builder.OpenElement(81, "button");
-                            __builder.AddAttribute(82, "class", "btn btn-primary btn-block");
-                            __builder.AddAttribute<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(83, "onclick", EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () =>
-                            {
-                                // Clearing the previous pick first means a board chosen for
-                                // another row is not carried into this one.
-                                selectedSbc = null;
-                                sunbed.IsAddingMapping = true;
-                            }));
-                            // Only one row at a time may be in adding mode, because every row's
-                            // typeahead binds to the single selectedSbc field. Both Add and Remove
-                            // stay disabled while any row is adding.
-                            __builder.AddAttribute(84, "disabled", sunbeds.Any(s => s.IsAddingMapping));
-                            __builder.AddContent(85, "Add mapping");
+                            __builder.OpenElement(66, "div");
+                            __builder.AddAttribute(67, "class", "row");
+                            __builder.OpenElement(68, "div");
+                            __builder.AddAttribute(69, "class", "col");
+                            __builder.OpenElement(70, "button");
+                            __builder.AddAttribute(71, "class", "btn btn-primary btn-block my-1");
+                            // Cancel only leaves adding mode. Any board picked in the
+                            // typeahead remains in selectedSbc until the next Add clears it.
+                            __builder.AddAttribute<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(72, "onclick", EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => sunbed.IsAddingMapping = false));
+                            __builder.AddContent(73, "Cancel");
+                            __builder.CloseElement();
+                            __builder.CloseElement();
+                            __builder.AddMarkupContent(74, "\r\n                                        ");
+                            __builder.OpenElement(75, "div");
+                            __builder.AddAttribute(76, "class", "col");
+                            __builder.OpenElement(77, "button");
+                            __builder.AddAttribute(78, "class", "btn btn-warning btn-block my-1");
+                            __builder.AddAttribute<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(79, "onclick", EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => AddMapping(sunbed.Id)));
+                            __builder.AddContent(80, "Save");
+                            __builder.CloseElement();
+                            __builder.CloseElement();
                             __builder.CloseElement();
                         }
                     }
-                    else if (sunbed.IsRemovingMapping)
-                    {
-                        __builder.AddMarkupContent(86, "<div class=\"spinner-grow\" role=\"status\"><span class=\"sr-only\">removing mapping...</span></div>");
-                    }
                     else
                     {
-                        __builder.OpenElement(87, "button");
-                        __builder.AddAttribute(88, "class", "btn btn-danger btn-block");
-                        __builder.AddAttribute<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(89, "onclick", EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => RemoveMapping(sunbed.SbcDeviceId)));
-                        __builder.AddAttribute(90, "disabled", sunbeds.Any(s => s.IsAddingMapping));
-                        __builder.AddContent(91, "Remove mapping");
+                        __builder.OpenElement(81, "button");
+                        __builder.AddAttribute(82, "class", "btn btn-primary btn-block");
+                        __builder.AddAttribute<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(83, "onclick", EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () =>
+                        {
+                            // Clearing the previous pick first means a board chosen for
+                            // another row is not carried into this one.
+                            selectedSbc = null;
+                            sunbed.IsAddingMapping = true;
+                        }));
+                        // Only one row at a time may be in adding mode, because every row's
+                        // typeahead binds to the single selectedSbc field. Both Add and Remove
+                        // stay disabled while any row is adding.
+                        __builder.AddAttribute(84, "disabled", sunbeds.Any(s => s.IsAddingMapping));
+                        __builder.AddContent(85, "Add mapping");
                         __builder.CloseElement();
                     }
-                    __builder.CloseElement();
+                }
+                else if (sunbed.IsRemovingMapping)
+                {
+                    __builder.AddMarkupContent(86, "<div class=\"spinner-grow\" role=\"status\"><span class=\"sr-only\">removing mapping...</span></div>");
+                }
+                else
+                {
+                    __builder.OpenElement(87, "button");
+                    __builder.AddAttribute(88, "class", "btn btn-danger btn-block");
+                    __builder.AddAttribute<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(89, "onclick", EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => RemoveMapping(sunbed.SbcDeviceId)));
+                    __builder.AddAttribute(90, "disabled", sunbeds.Any(s => s.IsAddingMapping));
+                    __builder.AddContent(91, "Remove mapping");
                     __builder.CloseElement();
                 }
+                __builder.CloseElement();
+                __builder.CloseElement();
+            }
             __builder.CloseElement();
             __builder.CloseElement();
         }
