@@ -38,14 +38,14 @@ namespace QualeLix
         /// </summary>
         public async Task AddProuctToSlot(string rowcolumn, int itemTypeId)
         {
-            CgpResponse response = await httpService.Post<CgpResponse>($"/admin/itemtypeslotsvm", new { rowcolumn = rowcolumn, itemTypeId = itemTypeId });
+            await httpService.Post<CgpResponse>($"/admin/itemtypeslotsvm", new { rowcolumn = rowcolumn, itemTypeId = itemTypeId });
         }
 
         public async Task RemoveProuctFromSlot(string rowcolumn, int itemTypeId)
         {
             // Removal is sent as a GET with both values in the path; as with adding, the result is
             // ignored.
-            CgpResponse response = await httpService.Get<CgpResponse>($"/admin/itemtypeslotsvmremove/{rowcolumn}/{itemTypeId}");
+            await httpService.Get<CgpResponse>($"/admin/itemtypeslotsvmremove/{rowcolumn}/{itemTypeId}");
         }
 
         /// <summary>
